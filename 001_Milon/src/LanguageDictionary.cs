@@ -3,30 +3,6 @@ using System.Windows.Input;
 
 namespace Milon
 {
-	/// <summary>
-	/// holds a single data item of a language dictionary
-	/// </summary>
-	internal class DataItem
-	{
-		public string Key;
-		public PartOfSpeech PartOfSpeech;
-		public string Translation;
-		private List<string> _variations;
-		/// <summary>
-		/// Never returns null. The list is created on first read, so callers can add to it
-		/// directly.
-		/// </summary>
-		public List<string> Variations
-		{
-			get
-			{
-				if (_variations == null)
-					_variations = new List<string>();
-				return _variations;
-			}
-		}
-	}
-
 	internal enum Languages
 	{
 		Hebrew = 0,
