@@ -11,13 +11,6 @@ namespace Milon.Tests
 {
     public class BrileDexTests
     {
-        static string NewFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -59,7 +52,7 @@ namespace Milon.Tests
         public void ActivationRefusesWrongAndEmptyCodes()
         {
             // As SubWindow does it: an empty key.txt first, then the code the user typed.
-            string key = NewFolder() + "\\key.txt";
+            string key = DictionaryTests.NewFolder() + "\\key.txt";
             File.Create(key).Dispose();
             Assert.False(Authentication.IsAuthenticated(2, key));
             File.Delete(key);
@@ -73,7 +66,7 @@ namespace Milon.Tests
         public void UpdateIsCheckedDownloadedAndDeleted()
         {
             string prefix = "http://127.0.0.1:" + FreePort() + "/";
-            string dir = NewFolder();
+            string dir = DictionaryTests.NewFolder();
             EldarexUpdate update = new EldarexUpdate("milonsetup.msi", "1.0.0.0", dir, "LatestMilonVersion");
             update.UpdateURL = prefix + "LatestMilonVersion";
             Assert.Null(update.CheckVersionOnRemote());

@@ -1,13 +1,12 @@
 using System;
 using System.IO;
-using Milon;
 using Xunit;
 
 namespace Milon.Tests
 {
     public class DictionaryTests
     {
-        static string NewFolder()
+        internal static string NewFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(dir);
