@@ -47,6 +47,8 @@ namespace Milon
             }
             catch (Exception)
             {
+                file.Close();
+                throw;
             }
         }
 
@@ -116,6 +118,9 @@ namespace Milon
             }
             catch (Exception)
             {
+                InputFile.Close();
+                OutputFile.Close();
+                throw;
             }
         }
 

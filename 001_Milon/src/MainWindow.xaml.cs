@@ -268,11 +268,12 @@ namespace Milon
 				ShowOptions();
 			}
 
-			// When the text shrinks from two characters to one, the list is hidden because it
-			// would otherwise show stale matches.
-			if (_oldValue.Length == 2 && TextToTranslateDisplay.Text.Length == 1)
+			// When the text shrinks below two characters, the list is hidden and the matches are
+			// dropped, because they are stale and the timer would otherwise translate one of them.
+			if (_oldValue.Length > 1 && TextToTranslateDisplay.Text.Length < 2)
 			{
 				listBoxBorder.Visibility = System.Windows.Visibility.Collapsed;
+				_resultList.Clear();
 			}
 			_oldValue = TextToTranslateDisplay.Text;
 			// Stop then Start restarts the countdown, so the tick comes one second after the last
