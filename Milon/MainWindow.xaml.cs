@@ -79,10 +79,9 @@ namespace Milon
 			{
 				// The first stream is consumed by Load. A second stream on the same file is kept
 				// as _MyDicFile for later lookups.
-				FileStream f2 = new FileStream(savePath + "\\media.fm", FileMode.Open, FileAccess.Read);
-				_myLangDic.Load(_myLangDic._EncodingKey, f2);
-				FileStream f3 = new FileStream(savePath + "\\media.fm", FileMode.Open, FileAccess.Read);
-				_myLangDic._MyDicFile = f3;
+				FileStream loadFile = new FileStream(savePath + "\\media.fm", FileMode.Open, FileAccess.Read);
+				_myLangDic.Load(_myLangDic._EncodingKey, loadFile);
+				_myLangDic._MyDicFile = new FileStream(savePath + "\\media.fm", FileMode.Open, FileAccess.Read);
 			}
 			catch (Exception ex)
 			{
@@ -117,10 +116,9 @@ namespace Milon
 		{
 			try
 			{
-				FileStream f3 = new FileStream(savePath + "\\file.fm", FileMode.Create, FileAccess.Write);
-				string path = savePath + "\\dic.xml";
-				_myLangDic.OpenXML(path, f3);
-				f3.Close();
+				FileStream outputFile = new FileStream(savePath + "\\file.fm", FileMode.Create, FileAccess.Write);
+				_myLangDic.OpenXML(savePath + "\\dic.xml", outputFile);
+				outputFile.Close();
 			}
 			catch (Exception ex)
 			{
@@ -136,12 +134,12 @@ namespace Milon
 		{
 			try
 			{
-				FileStream f = new FileStream(savePath + "\\file.fm", FileMode.Open, FileAccess.Read);
-				_myLangDic.Load("Eldarex Mobile", f);
-				FileStream f2 = new FileStream(savePath + "\\file.fm", FileMode.Open, FileAccess.Read);
+				FileStream loadFile = new FileStream(savePath + "\\file.fm", FileMode.Open, FileAccess.Read);
+				_myLangDic.Load("Eldarex Mobile", loadFile);
+				FileStream inputFile = new FileStream(savePath + "\\file.fm", FileMode.Open, FileAccess.Read);
 				// FileMode.Create overwrites any existing media.fm.
-				FileStream f3 = new FileStream(savePath + "\\media.fm", FileMode.Create, FileAccess.Write);
-				_myLangDic.Save("Eldarex Mobile", f2, f3);
+				FileStream outputFile = new FileStream(savePath + "\\media.fm", FileMode.Create, FileAccess.Write);
+				_myLangDic.Save("Eldarex Mobile", inputFile, outputFile);
 				File.Delete(savePath + "\\file.fm");
 			}
 			catch (Exception ex)
@@ -228,8 +226,8 @@ namespace Milon
 			listBox.Items.Clear();
 			foreach (var item in _resultList)
 			{
-				var ListBoxItem = new ListBoxItem { Content = item };
-				listBox.Items.Add(ListBoxItem);
+				var listBoxItem = new ListBoxItem { Content = item };
+				listBox.Items.Add(listBoxItem);
 			}
 
 			if (_resultList.Count == 0)
@@ -490,7 +488,7 @@ namespace Milon
 		/// <summary>
 		/// Sets the border brushes too, so the focus borders follow the text colour.
 		/// </summary>
-		private void LoopChildrensTextColor(System.Windows.Media.Brush brush)
+		private void SetTextColor(System.Windows.Media.Brush brush)
 		{
 			TranslationRequestBorder.BorderBrush = brush;
 			TranslatedTextBorder.BorderBrush = brush;
@@ -503,7 +501,7 @@ namespace Milon
 
 		private void ChangeTextToWhite()
 		{
-			LoopChildrensTextColor(System.Windows.Media.Brushes.White);
+			SetTextColor(System.Windows.Media.Brushes.White);
 			Uri resourceUri = new Uri("Images/delete_button/delete_button_white.png", UriKind.Relative);
 			DeleteImage.Source = new BitmapImage(resourceUri);
 			resourceUri = new Uri("Images/settings/settings_white.png", UriKind.Relative);
@@ -512,7 +510,7 @@ namespace Milon
 
 		private void ChangeTextToBlack()
 		{
-			LoopChildrensTextColor(System.Windows.Media.Brushes.Black);
+			SetTextColor(System.Windows.Media.Brushes.Black);
 			Uri resourceUri = new Uri("Images/delete_button/delete_button_black.png", UriKind.Relative);
 			DeleteImage.Source = new BitmapImage(resourceUri);
 			resourceUri = new Uri("Images/settings/settings_black.png", UriKind.Relative);
@@ -521,7 +519,7 @@ namespace Milon
 
 		private void ChangeTextToYellow()
 		{
-			LoopChildrensTextColor(System.Windows.Media.Brushes.Yellow);
+			SetTextColor(System.Windows.Media.Brushes.Yellow);
 			Uri resourceUri = new Uri("Images/delete_button/delete_button_yellow.png", UriKind.Relative);
 			DeleteImage.Source = new BitmapImage(resourceUri);
 			resourceUri = new Uri("Images/settings/settings_yellow.png", UriKind.Relative);
@@ -530,7 +528,7 @@ namespace Milon
 
 		private void ChangeTextToRed()
 		{
-			LoopChildrensTextColor(System.Windows.Media.Brushes.Red);
+			SetTextColor(System.Windows.Media.Brushes.Red);
 			Uri resourceUri = new Uri("Images/delete_button/delete_button_red.png", UriKind.Relative);
 			DeleteImage.Source = new BitmapImage(resourceUri);
 			resourceUri = new Uri("Images/settings/settings_red.png", UriKind.Relative);
@@ -539,7 +537,7 @@ namespace Milon
 
 		private void ChangeTextToOrange()
 		{
-			LoopChildrensTextColor(System.Windows.Media.Brushes.Orange);
+			SetTextColor(System.Windows.Media.Brushes.Orange);
 			Uri resourceUri = new Uri("Images/delete_button/delete_button_orange.png", UriKind.Relative);
 			DeleteImage.Source = new BitmapImage(resourceUri);
 			resourceUri = new Uri("Images/settings/settings_orange.png", UriKind.Relative);
@@ -548,7 +546,7 @@ namespace Milon
 
 		private void ChangeTextToBlue()
 		{
-			LoopChildrensTextColor(System.Windows.Media.Brushes.DarkBlue);
+			SetTextColor(System.Windows.Media.Brushes.DarkBlue);
 			Uri resourceUri = new Uri("Images/delete_button/delete_button_blue.png", UriKind.Relative);
 			DeleteImage.Source = new BitmapImage(resourceUri);
 			resourceUri = new Uri("Images/settings/settings_blue.png", UriKind.Relative);
@@ -593,24 +591,21 @@ namespace Milon
 				var current_version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
 				string versiontext = "LatestMilonVersion";
-				var pathToVersion = System.IO.Path.GetDirectoryName(
-						System.Windows.Forms.Application.ExecutablePath);
 				// The update helper keeps its files under savePath.
-				pathToVersion = savePath;
-				var phil = new EldarexUpdate(milonSetUpFileName, current_version, pathToVersion, versiontext);
+				var updater = new EldarexUpdate(milonSetUpFileName, current_version, savePath, versiontext);
 
-				bool? bVersion = phil.CheckVersionOnRemote();
+				bool? bVersion = updater.CheckVersionOnRemote();
 
 				// A null result (no answer) is treated like false and falls into the else branch,
 				// which deletes any pending download.
 				if (bVersion.HasValue && bVersion.Value == true) //has version on server
 				{
-					if (phil.HasAPandingVersion()) //downloaded version pending
+					if (updater.HasAPandingVersion()) //downloaded version pending
 					{
 						if (MessageBox.Show("גרסה חדשה הורדה ומוכנה להתקנה , האם להתחיל בהתקנה ?", "עדכון",
 								MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
 						{
-							phil.RunDownloadedMSI();
+							updater.RunDownloadedMSI();
 							// The app shuts down right after launching the installer.
 							Application.Current.Shutdown(); //close app
 						}
@@ -621,16 +616,16 @@ namespace Milon
 					}
 					else
 					{
-						phil.DownloadLatestVersion();
+						updater.DownloadLatestVersion();
 					}
 
 				}
 				#endregion update
 				else //no version found on server
 				{
-					if (phil.HasAPandingVersion())
+					if (updater.HasAPandingVersion())
 					{
-						phil.DeleteDownloadedMSI();
+						updater.DeleteDownloadedMSI();
 					}
 				}
 			}
