@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Windows.Input;
-
 namespace Milon
 {
 	internal enum Languages
